@@ -33,7 +33,7 @@ namespace Blob_test
         private static KdbndpConnection OpenConnection(string connectionString = null)
         {
             if (connectionString == null)
-                connectionString = ConnectionString;
+                connectionString = Environment.GetEnvironmentVariable("KDBNDP_CONNECTION_STRING") ?? ConnectionString;
             var conn = new KdbndpConnection(connectionString);
             try
             {

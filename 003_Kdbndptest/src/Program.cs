@@ -20,7 +20,7 @@ namespace Kdbndp_test
             // A null argument falls back to the class-level connection string, so callers can pass
             // nothing.
             if (connectionString == null)
-                connectionString = ConnectionString;
+                connectionString = Environment.GetEnvironmentVariable("KDBNDP_CONNECTION_STRING") ?? ConnectionString;
 
             var conn = new KdbndpConnection(connectionString);
             try

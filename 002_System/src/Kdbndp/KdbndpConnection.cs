@@ -1,0 +1,18 @@
+using System;
+using Npgsql;
+
+namespace Kdbndp
+{
+    public sealed class KdbndpConnection : IDisposable
+    {
+        internal readonly NpgsqlConnection Inner;
+
+        public KdbndpConnection(string connectionString) => Inner = new NpgsqlConnection(connectionString);
+
+        public void Open() => KingbaseException.Wrap(() => { Inner.Open(); return 0; });
+
+        public void Close() => Inner.Close();
+
+        public void Dispose() => Inner.Dispose();
+    }
+}

@@ -1,0 +1,7 @@
+namespace KdbndpTypes
+{
+    public enum KdbndpDbType
+    {
+        SqlServer_Bit
+    }
+}

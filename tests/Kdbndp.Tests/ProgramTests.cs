@@ -1,0 +1,60 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+namespace Kdbndp.Tests
+{
+    /// <summary>
+    /// Runs the programs' Main against the stand-in that stubs/start-server.sh starts. The tests share
+    /// the console and the environment, so they stay in one class, which xunit runs one at a time.
+    /// </summary>
+    public class ProgramTests
+    {
+        const string StandIn = "Server=127.0.0.1;User ID=system;Password=standin;Database=test;Port=54322";
+
+        readonly StringWriter output = new StringWriter();
+
+        string RunMain(string program, string connectionString)
+        {
+            Environment.SetEnvironmentVariable("KDBNDP_CONNECTION_STRING", connectionString);
+            Console.SetOut(output);
+            Console.SetIn(new StringReader(""));
+            Assembly.Load(program).EntryPoint.Invoke(null, BindingFlags.DoNotWrapExceptions, null, new object[] { new string[0] }, null);
+            return output.ToString();
+        }
+
+        [Fact]
+        public void Blobtest_RoundTripsTheBlobAndPrintsTheProcedureResult()
+        {
+            Assert.Equal("64" + Environment.NewLine, RunMain("Blobtest", StandIn));
+        }
+
+        [Fact]
+        public void Kdbndptest_PrintsTheAlarmLogThroughTheSecondHost()
+        {
+            var recovertime = new DateTime(2026, 1, 2, 3, 4, 5);
+            using (var conn = new KdbndpConnection(StandIn))
+            {
+                conn.Open();
+                using var cmd = new KdbndpCommand("insert into atsalarm.alarmlog values (@t)", conn);
+                cmd.Parameters.Add(new KdbndpParameter("t", DbType.DateTime2) { Value = recovertime });
+                cmd.ExecuteNonQuery();
+            }
+
+            var printed = RunMain("Kdbndptest", "Server=127.0.0.2,127.0.0.1" + StandIn.Substring(StandIn.IndexOf(';')));
+
+            Assert.Contains(recovertime + Environment.NewLine, printed);
+        }
+
+        [Theory]
+        [InlineData("Database=test", "Database=kdbndp_missing", "Please create a database kdbndp_tests, owned by user kdbndp_tests")]
+        [InlineData("Password=standin", "Password=wrong", "Please create a user kdbndp_tests as follows: create user kdbndp_tests with password 'kdbndp_tests'")]
+        public void OpenConnection_ExplainsAServerErrorAndTheUnopenedConnectionFailsOnUse(string setting, string replacement, string explanation)
+        {
+            Assert.Throws<InvalidOperationException>(() => RunMain("Blobtest", StandIn.Replace(setting, replacement)));
+            Assert.Equal(explanation + Environment.NewLine, output.ToString());
+        }
+    }
+}
