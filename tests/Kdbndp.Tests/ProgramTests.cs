@@ -12,7 +12,7 @@ namespace Kdbndp.Tests
     /// </summary>
     public class ProgramTests
     {
-        const string StandIn = "Server=127.0.0.1;User ID=system;Password=standin;Database=test;Port=54322";
+        internal const string StandIn = "Server=127.0.0.1;User ID=system;Password=standin;Database=test;Port=54322";
 
         readonly StringWriter output = new StringWriter();
 

@@ -1,10 +1,14 @@
 using System;
+using Kdbndp.TypeMapping;
 using Npgsql;
 
 namespace Kdbndp
 {
     public sealed class KdbndpConnection : IDisposable
     {
+        // The type handlers have to be known before the first connection opens.
+        static KdbndpConnection() => KdbndpTypeResolverFactory.Register();
+
         internal readonly NpgsqlConnection Inner;
 
         public KdbndpConnection(string connectionString) => Inner = new NpgsqlConnection(connectionString);

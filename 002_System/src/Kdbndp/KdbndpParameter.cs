@@ -1,4 +1,5 @@
 using System.Data;
+using Kdbndp.TypeMapping;
 using Npgsql;
 
 namespace Kdbndp
@@ -13,6 +14,22 @@ namespace Kdbndp
         {
             ParameterName = parameterName;
             DbType = dbType;
+        }
+
+        /// <summary>
+        /// A DbType that a [TypeMapping] names sends the value as that mapping's data type.
+        /// </summary>
+        public new DbType DbType
+        {
+            get => base.DbType;
+            set
+            {
+                var dataTypeName = KdbndpTypeResolverFactory.DataTypeNameOf(value);
+                if (dataTypeName == null)
+                    base.DbType = value;
+                else
+                    DataTypeName = dataTypeName;
+            }
         }
     }
 }
