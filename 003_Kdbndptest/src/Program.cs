@@ -200,6 +200,10 @@ namespace Kdbndp_test
 
         static void Main(string[] args)
         {
+            Updata_DataTable();
+            Test_Returnning();
+            Test_Returnning_Update();
+            Test_Returnning_Delete();
             JKTest_date();
 
 

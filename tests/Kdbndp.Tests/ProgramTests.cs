@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -32,20 +33,31 @@ namespace Kdbndp.Tests
         }
 
         [Fact]
-        public void Kdbndptest_PrintsTheAlarmLogThroughTheSecondHost()
+        public void Kdbndptest_UpdatesTheDataTableReturnsIntoParametersAndPrintsTheAlarmLog()
         {
             var recovertime = new DateTime(2026, 1, 2, 3, 4, 5);
+            long rowsBefore;
             using (var conn = new KdbndpConnection(StandIn))
             {
                 conn.Open();
                 using var cmd = new KdbndpCommand("insert into atsalarm.alarmlog values (@t)", conn);
                 cmd.Parameters.Add(new KdbndpParameter("t", DbType.DateTime2) { Value = recovertime });
                 cmd.ExecuteNonQuery();
+                rowsBefore = (long)new KdbndpCommand("select count(*) from test_null", conn).ExecuteScalar();
             }
 
+            // The second host answers after the first, where nothing listens, refuses.
             var printed = RunMain("Kdbndptest", "Server=127.0.0.2,127.0.0.1" + StandIn.Substring(StandIn.IndexOf(';')));
 
-            Assert.Contains(recovertime + Environment.NewLine, printed);
+            var row = new[] { "10", "jejejje", "jejejje" };
+            var expected = new[] { "************  插入数据之前 ***************************" }
+                .Concat(Enumerable.Repeat(row, (int)rowsBefore).SelectMany(r => r))
+                .Append("************  插入数据 id:10  name=jejejje name1=jejejje ***************************")
+                .Append("************  插入数据之后 ***************************")
+                .Concat(Enumerable.Repeat(row, (int)rowsBefore + 1).SelectMany(r => r))
+                .Concat(new[] { "returning into", "1100", "name234", "1100", "name234", "1100" });
+            Assert.StartsWith(string.Join(Environment.NewLine, expected) + Environment.NewLine, printed);
+            Assert.Contains(Environment.NewLine + recovertime + Environment.NewLine, printed);
         }
 
         [Theory]

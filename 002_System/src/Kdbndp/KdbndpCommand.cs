@@ -1,11 +1,17 @@
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using Npgsql;
 
 namespace Kdbndp
 {
     public sealed class KdbndpCommand : IDisposable
     {
+        // The "into :name, ..." list after RETURNING names output parameters; the server does not
+        // take it, and the parameters are filled from the returned row instead.
+        static readonly Regex ReturningInto = new Regex(@"(\breturning\b.+?)\s+into\s+:\w+(?:\s*,\s*:\w+)*",
+            RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
         readonly NpgsqlCommand inner = new NpgsqlCommand();
         KdbndpConnection connection;
 
@@ -33,7 +39,7 @@ namespace Kdbndp
         public string CommandText
         {
             get => inner.CommandText;
-            set => inner.CommandText = value;
+            set => inner.CommandText = value == null ? null : ReturningInto.Replace(value, "$1");
         }
 
         public CommandType CommandType
