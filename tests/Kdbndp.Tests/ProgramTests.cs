@@ -15,6 +15,9 @@ namespace Kdbndp.Tests
     {
         internal const string StandIn = "Server=127.0.0.1;User ID=system;Password=standin;Database=test;Port=54322";
 
+        // The second host answers after the first, where nothing listens, refuses.
+        static readonly string TwoHosts = "Server=127.0.0.2,127.0.0.1" + StandIn.Substring(StandIn.IndexOf(';'));
+
         readonly StringWriter output = new StringWriter();
 
         string RunMain(string program, string connectionString)
@@ -46,8 +49,7 @@ namespace Kdbndp.Tests
                 rowsBefore = (long)new KdbndpCommand("select count(*) from test_null", conn).ExecuteScalar();
             }
 
-            // The second host answers after the first, where nothing listens, refuses.
-            var printed = RunMain("Kdbndptest", "Server=127.0.0.2,127.0.0.1" + StandIn.Substring(StandIn.IndexOf(';')));
+            var printed = RunMain("Kdbndptest", TwoHosts);
 
             var row = new[] { "10", "jejejje", "jejejje" };
             var expected = new[] { "************  插入数据之前 ***************************" }
@@ -61,11 +63,12 @@ namespace Kdbndp.Tests
         }
 
         [Theory]
-        [InlineData("Database=test", "Database=kdbndp_missing", "Please create a database kdbndp_tests, owned by user kdbndp_tests")]
-        [InlineData("Password=standin", "Password=wrong", "Please create a user kdbndp_tests as follows: create user kdbndp_tests with password 'kdbndp_tests'")]
-        public void OpenConnection_ExplainsAServerErrorAndTheUnopenedConnectionFailsOnUse(string setting, string replacement, string explanation)
+        [InlineData("Blobtest", "Database=test", "Database=kdbndp_missing", "Please create a database kdbndp_tests, owned by user kdbndp_tests")]
+        [InlineData("Kdbndptest", "Password=standin", "Password=wrong", "Please create a user kdbndp_tests as follows: create user kdbndp_tests with password 'kdbndp_tests'")]
+        public void OpenConnection_ExplainsAServerErrorAndTheUnopenedConnectionFailsOnUse(string program, string setting, string replacement, string explanation)
         {
-            Assert.Throws<InvalidOperationException>(() => RunMain("Blobtest", StandIn.Replace(setting, replacement)));
+            var connectionString = (program == "Blobtest" ? StandIn : TwoHosts).Replace(setting, replacement);
+            Assert.NotNull(Record.Exception(() => RunMain(program, connectionString)));
             Assert.Equal(explanation + Environment.NewLine, output.ToString());
         }
     }

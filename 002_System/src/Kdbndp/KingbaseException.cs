@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Linq;
 using Npgsql;
 
 namespace Kdbndp
@@ -22,10 +23,16 @@ namespace Kdbndp
             {
                 return call();
             }
-            catch (PostgresException e)
+            catch (NpgsqlException e) when (ServerError(e) is { } serverError)
             {
-                throw new KingbaseException(e);
+                throw new KingbaseException(serverError);
             }
         }
+
+        // With several hosts the driver gathers each host's error; the last server error is that of
+        // the last host that answered.
+        static PostgresException ServerError(NpgsqlException e)
+            => e as PostgresException
+               ?? (e.InnerException as AggregateException)?.InnerExceptions.OfType<PostgresException>().LastOrDefault();
     }
 }
