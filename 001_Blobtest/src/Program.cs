@@ -59,14 +59,14 @@ namespace Blob_test
             }
             catch (KingbaseException e)
             {
-                // Only missing-database and failed-login states are explained; then the connection
-                // is still returned to the caller. Any other server error is rethrown.
+                // Only missing-database and failed-login states are explained; every server error
+                // then closes the connection and is rethrown.
                 if (e.SqlState == "3D000")
                     Console.WriteLine("Please create a database kdbndp_tests, owned by user kdbndp_tests");
                 else if (e.SqlState == "28P01")
                     Console.WriteLine("Please create a user kdbndp_tests as follows: create user kdbndp_tests with password 'kdbndp_tests'");
-                else
-                    throw;
+                conn.Dispose();
+                throw;
             }
 
             return conn;

@@ -29,15 +29,13 @@ namespace Kdbndp_test
             }
             catch (KingbaseException e)
             {
-                // Only a missing database (3D000) or a failed password (28P01) is reported and
-                // swallowed; the unopened connection is still returned, so callers fail later on
-                // first use. Any other server error is rethrown.
+                // Only a missing database (3D000) or a failed password (28P01) is explained; every
+                // server error is then rethrown.
                 if (e.SqlState == "3D000")
                     System.Console.WriteLine("Please create a database kdbndp_tests, owned by user kdbndp_tests");
                 else if (e.SqlState == "28P01")
                     System.Console.WriteLine("Please create a user kdbndp_tests as follows: create user kdbndp_tests with password 'kdbndp_tests'");
-                else
-                    throw;
+                throw;
             }
             return conn;
         }

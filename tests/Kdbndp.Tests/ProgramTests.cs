@@ -65,7 +65,7 @@ namespace Kdbndp.Tests
         [Theory]
         [InlineData("Blobtest", "Database=test", "Database=kdbndp_missing", "Please create a database kdbndp_tests, owned by user kdbndp_tests")]
         [InlineData("Kdbndptest", "Password=standin", "Password=wrong", "Please create a user kdbndp_tests as follows: create user kdbndp_tests with password 'kdbndp_tests'")]
-        public void OpenConnection_ExplainsAServerErrorAndTheUnopenedConnectionFailsOnUse(string program, string setting, string replacement, string explanation)
+        public void OpenConnection_ExplainsAServerErrorAndRethrowsIt(string program, string setting, string replacement, string explanation)
         {
             var connectionString = (program == "Blobtest" ? StandIn : TwoHosts).Replace(setting, replacement);
             Assert.NotNull(Record.Exception(() => RunMain(program, connectionString)));
