@@ -43,7 +43,7 @@ namespace Kdbndp_test
         /// <summary>
         /// 测试DataTable update 
         /// </summary>
-        private static void Updata_DataTable()
+        private static void Update_DataTable()
         {
             using (KdbndpConnection conn = OpenConnection())
             {
@@ -90,7 +90,7 @@ namespace Kdbndp_test
                 }
             }
         }
-        private static void Test_Returnning()
+        private static void Test_Returning()
         {
             using (KdbndpConnection conn = OpenConnection())
             {
@@ -121,7 +121,7 @@ namespace Kdbndp_test
             }
         }   
 
-        private static void Test_Returnning_Update()
+        private static void Test_Returning_Update()
         {
             using (KdbndpConnection conn = OpenConnection())
             {
@@ -147,7 +147,7 @@ namespace Kdbndp_test
             }
         }
 
-        private static void Test_Returnning_Delete()
+        private static void Test_Returning_Delete()
         {
             using (KdbndpConnection conn = OpenConnection())
             {
@@ -198,10 +198,10 @@ namespace Kdbndp_test
 
         static void Main(string[] args)
         {
-            Updata_DataTable();
-            Test_Returnning();
-            Test_Returnning_Update();
-            Test_Returnning_Delete();
+            Update_DataTable();
+            Test_Returning();
+            Test_Returning_Update();
+            Test_Returning_Delete();
             JKTest_date();
 
 
