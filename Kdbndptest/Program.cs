@@ -32,9 +32,9 @@ namespace Kdbndp_test
                 // Only a missing database (3D000) or a failed password (28P01) is explained; every
                 // server error is then rethrown.
                 if (e.SqlState == "3D000")
-                    System.Console.WriteLine("Please create a database kdbndp_tests, owned by user kdbndp_tests");
+                    Console.WriteLine("Please create a database kdbndp_tests, owned by user kdbndp_tests");
                 else if (e.SqlState == "28P01")
-                    System.Console.WriteLine("Please create a user kdbndp_tests as follows: create user kdbndp_tests with password 'kdbndp_tests'");
+                    Console.WriteLine("Please create a user kdbndp_tests as follows: create user kdbndp_tests with password 'kdbndp_tests'");
                 throw;
             }
             return conn;
@@ -54,7 +54,7 @@ namespace Kdbndp_test
                 // the indexers below find them on an empty DataTable.
                 sda.MissingSchemaAction = MissingSchemaAction.Add; //自动生成schems
 
-                sda.Fill(table); ;
+                sda.Fill(table);
 
                 Console.WriteLine("************  插入数据之前 ***************************");
                 for (int i = 0; i < table.Rows.Count; i++)
