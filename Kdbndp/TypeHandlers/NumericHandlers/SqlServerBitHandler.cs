@@ -57,7 +57,7 @@ class SqlServerBitHandler : KdbndpSimpleTypeHandler<sbyte>,
     /// Any non-zero byte reads as true, which matches how writes normalize values.
     /// </summary>
     bool IKdbndpSimpleTypeHandler<bool>.Read(KdbndpReadBuffer buf, int len, [CanBeNull] FieldDescription fieldDescription)
-        => buf.ReadByte() == 0 ? false : true;
+        => buf.ReadByte() != 0;
 
     /// <summary>
     /// A bit value always takes exactly one byte on the wire, whatever the input type.
@@ -125,5 +125,5 @@ class SqlServerBitHandler : KdbndpSimpleTypeHandler<sbyte>,
     }
 
     void IKdbndpSimpleTypeHandler<bool>.Write(bool value, KdbndpWriteBuffer buf, KdbndpParameter parameter)
-        => buf.WriteByte(value == false ? (byte)0 : (byte)1);
+        => buf.WriteByte(value ? (byte)1 : (byte)0);
 }
